@@ -14,7 +14,7 @@ public class Text : MonoBehaviour
 	void Start ()
 	{
 		grammar=new Grammar();
-		grammar.Load("grammar.txt");
+		bool loaded=grammar.Load("grammar.txt");
 		
 		ruleList=grammar.GetList();
 		i=0;
@@ -22,11 +22,17 @@ public class Text : MonoBehaviour
 		if (ruleList.Count>1) {
 		    j=1;}  
 		else j=0;
+		// With no rule, nothing is performed until Return reloads the grammar.
+		if (ruleList.Count==0) {
+			if (loaded == true) {
+				guiText.text="New grammar loaded. 0 rules defined";
+			}
+			else guiText.text="grammar.txt has not been found";
+			return;
+		}
 		// Performing the first rule once before display sets its variables, so they are defined
 		// before the shown rules read them.
 		grammar.PerformRule(ruleList[0]);
-		// This throws if the grammar has no rules or failed to load, because ruleList[0] does not
-		// exist.
 		guiText.text=ruleList[i] +  " : " + grammar.PerformRule(ruleList[i]) + "\n\n" + ruleList[j] + " : " + grammar.PerformRule(ruleList[j]);
 
 	}
@@ -34,7 +40,8 @@ public class Text : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if (Input.GetKeyDown(KeyCode.Space) ) {
+		// The keys that perform or show a rule wait for a grammar that has rules.
+		if (Input.GetKeyDown(KeyCode.Space) && ruleList.Count>0) {
 			guiText.text=ruleList[i] +  " : " + grammar.PerformRule(ruleList[i]) + "\n\n" + ruleList[j] + " : " + grammar.PerformRule(ruleList[j]);
 		}
 		
@@ -49,28 +56,28 @@ public class Text : MonoBehaviour
 		
 		
 		// Change displayed rule with keyboard arrow
-		if (Input.GetKeyDown(KeyCode.DownArrow) ) {
+		if (Input.GetKeyDown(KeyCode.DownArrow) && ruleList.Count>0) {
 			i++;
 			if (i>=ruleList.Count) {
 				i=0;
 			}
 			guiText.text="Rule is now '" + ruleList[i] + "'\n\n" + ruleList[j] + " : " +grammar.PerformRule(ruleList[j]);
 		}				
-		if (Input.GetKeyDown(KeyCode.UpArrow) ) {
+		if (Input.GetKeyDown(KeyCode.UpArrow) && ruleList.Count>0) {
 			i--;
 			if (i<0) {
 				i=ruleList.Count-1;
 			}
 			guiText.text="Rule is now '" + ruleList[i] +  "'\n\n" + ruleList[j] + " : " + grammar.PerformRule(ruleList[j]);
 		}		
-		if (Input.GetKeyDown(KeyCode.RightArrow) ) {
+		if (Input.GetKeyDown(KeyCode.RightArrow) && ruleList.Count>0) {
 			j++;
 			if (j>=ruleList.Count) {
 				j=0;
 			}
 			guiText.text=ruleList[i] +  " : " + grammar.PerformRule(ruleList[i])+ "\n\nRule is now '" + ruleList[j] + "'";
 		}				
-		if (Input.GetKeyDown(KeyCode.LeftArrow) ) {			
+		if (Input.GetKeyDown(KeyCode.LeftArrow) && ruleList.Count>0) {			
 			j--;
 			if (j<0) {
 				j=ruleList.Count-1;
@@ -95,7 +102,7 @@ public class Text : MonoBehaviour
 		}		
 		
 		// Perform multiple tests and print the grammar understanded by the routine
-		if (Input.GetKeyDown(KeyCode.T) ) {			
+		if (Input.GetKeyDown(KeyCode.T) && ruleList.Count>0) {			
 			grammar.CheckGrammar();
 			grammar.TestRule(100,ruleList[i]);
 			grammar.PrintGrammar("GrammarPrint.txt");
@@ -113,7 +120,7 @@ public class Text : MonoBehaviour
 		}	
 		
 		// Reset the variables by performing the first rule, then print them
-		if (Input.GetKeyDown(KeyCode.R) ) {			
+		if (Input.GetKeyDown(KeyCode.R) && ruleList.Count>0) {			
 			// Performing the first rule again re-runs its "*" definitions, which sets those
 			// variables again.
 			grammar.PerformRule(ruleList[0]);
@@ -121,12 +128,12 @@ public class Text : MonoBehaviour
 		}	
 		
 		// Print the rule '1'
-		if (Input.GetKeyDown(KeyCode.P) ) {			
+		if (Input.GetKeyDown(KeyCode.P) && ruleList.Count>0) {			
 			guiText.text="Rule '" +ruleList[i] + "' description :\n"+ grammar.StringRule(ruleList[i]);
 		}
 		
 		// Print the rule '2'
-		if (Input.GetKeyDown(KeyCode.O) ) {			
+		if (Input.GetKeyDown(KeyCode.O) && ruleList.Count>0) {			
 			guiText.text="Rule '" +ruleList[j] + "' description :\n"+ grammar.StringRule(ruleList[j]);
 		}		
 	}
